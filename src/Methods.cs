@@ -18,6 +18,30 @@ public static partial class Methods
       transform.rotation = Quaternion.Slerp(transform.rotation, target, t);
     }
   }
+
+  /// <summary>
+  /// t at or above 1 gives to; t above 0 that part of the way; t at or below 0, or NaN, gives from.
+  /// </summary>
+  public static Vector3 Lerp(Vector3 from, Vector3 to, float t)
+  {
+    if (t >= 1)
+    {
+      return to;
+    }
+    else if (t > 0)
+    {
+      return from + (to - from) * t;
+    }
+    return from;
+  }
+
+  /// <summary>
+  /// Moves position toward target as Lerp does.
+  /// </summary>
+  public static void LerpPosition(this Transform transform, Vector3 target, float t)
+  {
+    transform.position = Lerp(transform.position, target, t);
+  }
 }
 
 /// <summary>
