@@ -30,16 +30,20 @@ public static class Physics
   internal static readonly HashSet<(Collider, Collider)> contacts = new();
 
   // A collider that holds the origin is not counted.
-  public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Player.All<Collider>().Any(collider =>
+  public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
   {
-    float near = 0, far = maxDistance;
-    for (var i = 0; i < 3; i++)
+    direction /= direction.magnitude;
+    return Player.All<Collider>().Any(collider =>
     {
-      float a = (collider.min[i] - origin[i]) / direction[i] * direction.magnitude, b = (collider.max[i] - origin[i]) / direction[i] * direction.magnitude;
-      (near, far) = (Math.Max(near, Math.Min(a, b)), Math.Min(far, Math.Max(a, b)));
-    }
-    return near <= far && !collider.Overlaps(origin, origin);
-  });
+      float near = 0, far = maxDistance;
+      for (var i = 0; i < 3; i++)
+      {
+        float a = (collider.min[i] - origin[i]) / direction[i], b = (collider.max[i] - origin[i]) / direction[i];
+        (near, far) = (Math.Max(near, Math.Min(a, b)), Math.Min(far, Math.Max(a, b)));
+      }
+      return near <= far && !collider.Overlaps(origin, origin);
+    });
+  }
 
   // Bodies fall and move, then triggers hear of bodies that start or stop overlapping them.
   internal static void Step()
