@@ -28,7 +28,7 @@ public class Quality : MonoBehaviour
     // stays.
     if (PlayerPrefs.HasKey("Resolution"))
     {
-      var resolution = Screen.resolutions[("Resolution".Load(Screen.resolutions.Length - 1))];
+      var resolution = Screen.resolutions[("Resolution".Load(Screen.resolutions.Length - 1) % Screen.resolutions.Length)];
       Screen.SetResolution(resolution.width, resolution.height, Screen.fullScreen);
     }
   }
@@ -46,14 +46,14 @@ public class Quality : MonoBehaviour
       QualitySettings.DecreaseLevel(true);
       QualitySettings.GetQualityLevel().Save("QualitySettings");
       // Changing the quality level can change vSyncCount, so the saved vsync is set again.
-      QualitySettings.vSyncCount = "VSync".Load(2);
+      QualitySettings.vSyncCount = "VSync".Load(1);
       NewMessage("Quality: " + QualitySettings.GetQualityLevel(), 2f);
     }
     if (Input.GetKeyDown(KeyCode.L))
     {
       QualitySettings.IncreaseLevel(true);
       QualitySettings.GetQualityLevel().Save("QualitySettings");
-      QualitySettings.vSyncCount = "VSync".Load(2);
+      QualitySettings.vSyncCount = "VSync".Load(1);
       NewMessage("Quality: " + QualitySettings.GetQualityLevel(), 2f);
     }
     if (Input.GetKeyDown(KeyCode.V))

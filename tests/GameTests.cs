@@ -67,16 +67,16 @@ public class GameTests
   {
     Press(KeyCode.F);
     Assert.Equal((false, false, "FullScreen: False"), (Screen.fullScreen, "Fullscreen".Load(true), Message));
+
+    // A change of level resets vsync: K and L put the saved one back, or the first run's 1.
+    Press(KeyCode.K);
+    Assert.Equal(((false, 5, 1), 5, "Quality: 5"), (Display, "QualitySettings".Load(0), Message));
     Press(KeyCode.V);
     Assert.Equal((2, "VSync: 30"), ("VSync".Load(0), Message));
     Press(KeyCode.V);
     Assert.Equal("VSync: No", Message);
     Press(KeyCode.V);
     Assert.Equal((1, "VSync: 60"), ("VSync".Load(0), Message));
-
-    // A change of level resets vsync: K and L put the saved one back.
-    Press(KeyCode.K);
-    Assert.Equal(((false, 5, 1), 5, "Quality: 5"), (Display, "QualitySettings".Load(0), Message));
     Press(KeyCode.L);
     Assert.Equal(((false, 6, 1), 6), (Display, "QualitySettings".Load(0)));
 
