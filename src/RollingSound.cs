@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class RollingSound : MonoBehaviour
 {
-  private const float K = 0.5f; // Pitch.
+  private const float PitchPerSpeed = 0.5f;
 
-  private const float C = 1f; // Volume.
+  private const float VolumePerSpeed = 1f;
 
   private AudioSource audio;
 
@@ -19,7 +19,7 @@ public class RollingSound : MonoBehaviour
   protected void Update()
   {
     // At 2 units per second pitch is 1; a still ball is silent.
-    audio.pitch = rigidbody.velocity.magnitude * K;
-    audio.volume = rigidbody.velocity.magnitude * C;
+    audio.pitch = rigidbody.velocity.magnitude * PitchPerSpeed;
+    audio.volume = rigidbody.velocity.magnitude * VolumePerSpeed;
   }
 }
