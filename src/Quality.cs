@@ -28,7 +28,7 @@ public class Quality : MonoBehaviour
     // stays.
     if (PlayerPrefs.HasKey("Resolution"))
     {
-      var resolution = Screen.resolutions[("Resolution".Load(Screen.resolutions.Length - 1) % Screen.resolutions.Length)];
+      var resolution = Screen.resolutions["Resolution".Load(Screen.resolutions.Length - 1) % Screen.resolutions.Length];
       Screen.SetResolution(resolution.width, resolution.height, Screen.fullScreen);
     }
   }
