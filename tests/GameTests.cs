@@ -8,7 +8,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job, through the example's scenes as the player runs them.
+// Each test runs the example's scenes as the player runs them.
 public class GameTests
 {
   public GameTests()
